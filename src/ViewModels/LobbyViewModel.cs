@@ -10,11 +10,10 @@ using Avalonia.Threading;
 using System.Reactive.Linq;
 using Avalonia;
 using Avalonia.Controls;
-using SlugChess.Models.Chess.Enums;
 
 namespace SlugChess.ViewModels
 {
-    public class LobbyViewModel : ViewModelBase, IRoutableViewModel
+    public class LobbyViewModel : ViewModelBase, IRoutableViewModel, IActivatableViewModel
     {
         ChessCom.UserData _observerSelected;
         string _hostName = "";

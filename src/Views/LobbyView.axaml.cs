@@ -3,7 +3,6 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
 using ReactiveUI;
-using SlugChess.Resources;
 using SlugChess.ViewModels;
 using Splat;
 

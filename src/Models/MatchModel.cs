@@ -1,0 +1,6 @@
+namespace SlugChess.Models
+{
+    public class MatchModel
+    {
+    }
+}

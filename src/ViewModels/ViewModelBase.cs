@@ -1,0 +1,8 @@
+using ReactiveUI;
+
+namespace SlugChess.ViewModels
+{
+    public class ViewModelBase : ReactiveObject
+    {
+    }
+}
