@@ -135,7 +135,7 @@ namespace SlugChess.ViewModels
                         MainWindowViewModel.SendNotification("Game Lobby closed");
                         HostName = "";
                         OppenentName = "";
-                        ObserversText = "";
+                        Observers = new();
                         MatchRulesText = "";
                         break;
                 }

@@ -31,5 +31,6 @@ public class LobbyViewModelTests
         Assert.Equal("", lobby.HostName);
         Assert.Equal("", lobby.OppenentName);
         Assert.Equal("", lobby.MatchRulesText);
+        Assert.Empty(lobby.Observers);
     }
 }
