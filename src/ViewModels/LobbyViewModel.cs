@@ -4,12 +4,15 @@ using SlugChess.Models;
 using Splat;
 using System;
 using System.Collections.Generic;
+using System.Reactive;
 using System.Reactive.Disposables;
 using System.Threading;
 using Avalonia.Threading;
 using System.Reactive.Linq;
 using Avalonia;
 using Avalonia.Controls;
+using Google.Protobuf.WellKnownTypes;
+using SlugChess.Services;
 
 namespace SlugChess.ViewModels
 {
@@ -22,9 +25,12 @@ namespace SlugChess.ViewModels
         string _observersText = "";
         string _matchRulesText = "";
         IObservable<ChessCom.LobbyState> _lobbyState;
+        CancellationTokenSource _cancellationTokenSource;
         public string UrlPathSegment => "/lobby";
         public IScreen HostScreen { get; }
         public ReactiveUI.ViewModelActivator Activator { get; }
+        public ReactiveCommand<Unit, Unit> LeaveGame { get; }
+        public ReactiveCommand<Unit, Unit> StartGame { get; }
 
         public string HostName
         {
@@ -103,6 +109,17 @@ namespace SlugChess.ViewModels
             HostScreen = screen ?? Locator.Current.GetService<IScreen>();
             Activator = new ReactiveUI.ViewModelActivator();
             _lobbyState = obsLobbyState;
+            _cancellationTokenSource = cancellationTokenSource;
+            LeaveGame = ReactiveCommand.Create(() =>
+            {
+                // Cancelling the call ends the lobby stream.
+                _cancellationTokenSource.Cancel();
+                HostScreen.Router.NavigateBack.Execute().Subscribe();
+            });
+            StartGame = ReactiveCommand.CreateFromTask(async () =>
+            {
+                await GameServer.Client.StartGameAsync(new Empty());
+            });
 
 
             // This subscription is made once for the life of the view model and its result is not

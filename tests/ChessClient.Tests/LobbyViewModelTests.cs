@@ -1,7 +1,13 @@
+extern alias stub;
+using System;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading;
+using System.Threading.Tasks;
 using ChessCom;
+using ReactiveUI;
 using SlugChess.ViewModels;
+using Splat;
 using Xunit;
 
 namespace ChessClient.Tests;
@@ -32,5 +38,39 @@ public class LobbyViewModelTests
         Assert.Equal("", lobby.OppenentName);
         Assert.Equal("", lobby.MatchRulesText);
         Assert.Empty(lobby.Observers);
+    }
+
+    [Fact]
+    public async Task HostsAGameThatOthersJoinAndLeavesIt()
+    {
+        StandIn.Run();
+        var screen = new MainWindowViewModel();
+        // As the app does, for the view models made without a screen.
+        Locator.CurrentMutable.RegisterConstant<IScreen>(screen);
+        var create = new CreateGameViewModel(User("kb", 1500), screen) { Minutes = 5, SecondsPerMove = 3 };
+        screen.Router.Navigate.Execute(create).Subscribe();
+        await create.CreateGame.Execute();
+        var lobby = (LobbyViewModel)screen.Router.GetCurrentViewModel()!;
+        Assert.Equal("5 min + 3 sec/move", lobby.MatchRulesText);
+        await Until(() => lobby.HostName == "kb(1500)");
+
+        stub::GameServer.GameServiceStandIn.Command("join bob 1400");
+        await Until(() => lobby.OppenentName == "bob(1400)");
+
+        await lobby.LeaveGame.Execute();
+        Assert.Same(create, screen.Router.GetCurrentViewModel());
+        // With the call cancelled, the lobby hears no more of the server.
+        stub::GameServer.GameServiceStandIn.Command("join carol 1300");
+        await Task.Delay(300);
+        Assert.Equal("bob(1400)", lobby.OppenentName);
+    }
+
+    static async Task Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 100 && !condition(); i++)
+        {
+            await Task.Delay(50);
+        }
+        Assert.True(condition());
     }
 }
