@@ -5,9 +5,11 @@ using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
 using ChessCom;
+using Avalonia.Threading;
 using ReactiveUI;
 using SlugChess.ViewModels;
 using Splat;
+using Avalonia.Headless.XUnit;
 using Xunit;
 
 namespace ChessClient.Tests;
@@ -16,7 +18,7 @@ public class LobbyViewModelTests
 {
     static UserData User(string name, int elo) => new UserData { Username = name, Elo = elo };
 
-    [Fact]
+    [AvaloniaFact]
     public void ShowsTheLobbyAsTheServerPushesItAndEmptiesItWhenClosed()
     {
         var states = new Subject<LobbyState>();
@@ -40,7 +42,7 @@ public class LobbyViewModelTests
         Assert.Empty(lobby.Observers);
     }
 
-    [Fact]
+    [AvaloniaFact]
     public async Task HostsAGameThatOthersJoinAndLeavesIt()
     {
         StandIn.Run();
@@ -63,6 +65,37 @@ public class LobbyViewModelTests
         stub::GameServer.GameServiceStandIn.Command("join carol 1300");
         await Task.Delay(300);
         Assert.Equal("bob(1400)", lobby.OppenentName);
+    }
+
+    [AvaloniaFact]
+    public async Task AStartedMatchOpensThePlayScreenInPlaceOfTheLobby()
+    {
+        var screen = new MainWindowViewModel();
+        Locator.CurrentMutable.RegisterConstant<IScreen>(screen);
+        var states = new Subject<LobbyState>();
+        var lobby = new LobbyViewModel(states, new CancellationTokenSource(), screen);
+        screen.Router.Navigate.Execute(lobby).Subscribe();
+        lobby.Activator.Activate();
+        states.OnNext(new LobbyState { MatchResult = new MatchResult { Rules = new MatchRules { Minutes = 5, SecondsPerMove = 3 } } });
+        Dispatcher.UIThread.RunJobs();
+
+        var play = Assert.IsType<PlayViewModel>(screen.Router.GetCurrentViewModel());
+        Assert.DoesNotContain(lobby, screen.Router.NavigationStack);
+        var clock = play.ChessClock;
+        Assert.Equal(new[] { "05:00", "05:00", "+3s", "+3s" },
+            new[] { clock.WhiteTimeLeftString, clock.BlackTimeLeftString, clock.WhiteSecPerMove, clock.BlackSecPerMove });
+        // White, to move, runs; Black waits.
+        await Task.Delay(1500);
+        Assert.Equal("04:59", clock.WhiteTimeLeftString);
+        Assert.Equal("05:00", clock.BlackTimeLeftString);
+    }
+
+    [AvaloniaFact]
+    public async Task TheClockStopsAtZero()
+    {
+        var clock = new ChessClockViewModel(new MatchRules { Minutes = 0 });
+        await Task.Delay(1500);
+        Assert.Equal("00:00", clock.WhiteTimeLeftString);
     }
 
     static async Task Until(Func<bool> condition)

@@ -2,13 +2,14 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using ReactiveUI;
 using SlugChess.ViewModels;
+using Avalonia.Headless.XUnit;
 using Xunit;
 
 namespace ChessClient.Tests;
 
 public class RegisterUserTests
 {
-    [Fact]
+    [AvaloniaFact]
     public async Task RegistersANewNameOnceWhenThePasswordsMatch()
     {
         StandIn.Run();

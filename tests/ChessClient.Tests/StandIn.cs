@@ -1,5 +1,13 @@
 extern alias stub;
 using System;
+using Avalonia;
+using Avalonia.Headless;
+using Avalonia.ReactiveUI;
+using Xunit;
+
+// The tests share the stand-in and Splat's screen, so they run one at a time, on the app's UI thread.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: AvaloniaTestApplication(typeof(ChessClient.Tests.StandIn))]
 
 namespace ChessClient.Tests;
 
@@ -17,4 +25,7 @@ static class StandIn
     public static void Run()
     {
     }
+
+    public static AppBuilder BuildAvaloniaApp()
+        => AppBuilder.Configure<SlugChess.App>().UseReactiveUI().UseHeadless(new AvaloniaHeadlessPlatformOptions());
 }
