@@ -123,8 +123,9 @@ namespace SlugChess.ViewModels
 
 
             // This subscription is made once for the life of the view model and its result is not
-            // kept, so lobby fields keep updating whether or not the view is active.
-            _lobbyState.Subscribe(x =>
+            // kept, so lobby fields keep updating whether or not the view is active. The stream can
+            // push from another thread, so the bound fields are set on the UI thread.
+            _lobbyState.ObserveOn(RxApp.MainThreadScheduler).Subscribe(x =>
             {
                 switch (x.EventCase)
                 {

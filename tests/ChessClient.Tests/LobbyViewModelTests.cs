@@ -19,12 +19,17 @@ public class LobbyViewModelTests
     static UserData User(string name, int elo) => new UserData { Username = name, Elo = elo };
 
     [AvaloniaFact]
-    public void ShowsTheLobbyAsTheServerPushesItAndEmptiesItWhenClosed()
+    public async Task ShowsTheLobbyAsTheServerPushesItAndEmptiesItWhenClosed()
     {
         var states = new Subject<LobbyState>();
         var lobby = new LobbyViewModel(states, new CancellationTokenSource(), new MainWindowViewModel());
-        states.OnNext(new LobbyState { HostedGameUpdate = new Lobby {
-            Host = User("kb", 1500), Joiner = User("bob", 1400), Observers = { User("carol", 1300), User("dave", 1200) } } });
+        var offUiThread = false;
+        lobby.PropertyChanged += (_, _) => offUiThread |= !Dispatcher.UIThread.CheckAccess();
+        // The stream may push from another thread; the bound fields change on the UI thread.
+        await Task.Run(() => states.OnNext(new LobbyState { HostedGameUpdate = new Lobby {
+            Host = User("kb", 1500), Joiner = User("bob", 1400), Observers = { User("carol", 1300), User("dave", 1200) } } }));
+        Dispatcher.UIThread.RunJobs();
+        Assert.False(offUiThread);
         Assert.Equal("kb(1500)", lobby.HostName);
         Assert.Equal("bob(1400)", lobby.OppenentName);
         Assert.Equal(new[] { "carol", "dave" }, lobby.Observers.ConvertAll(o => o.Username));
