@@ -89,8 +89,9 @@ public class LobbyViewModelTests
         var clock = play.ChessClock;
         Assert.Equal(new[] { "05:00", "05:00", "+3s", "+3s" },
             new[] { clock.WhiteTimeLeftString, clock.BlackTimeLeftString, clock.WhiteSecPerMove, clock.BlackSecPerMove });
-        // White, to move, runs; Black waits.
-        await Task.Delay(1500);
+        // White, to move, runs; Black waits. The wait is on the UI thread's timers, as the clock's
+        // ticks are, so a thread pool still starting up can't make it late.
+        await Observable.Timer(TimeSpan.FromMilliseconds(1500), RxApp.MainThreadScheduler);
         Assert.Equal("04:59", clock.WhiteTimeLeftString);
         Assert.Equal("05:00", clock.BlackTimeLeftString);
     }
